@@ -1,0 +1,27 @@
+using UnityEngine;
+
+/// <summary>
+/// Fires one bullet each interval; the interval is -1/brickSpeed seconds, e.g. 0.33 s at -3 and
+/// about 0.15 s at -6.5.
+/// </summary>
+public class GunScript : MonoBehaviour
+{
+    public GameObject bullet;
+    private float bulletCreateRate = 0.35f;
+    bool control = true;
+    void FixedUpdate()
+    {
+        if (control)
+        {
+            bulletCreateRate = -1 / BrickCreatorScript.instance.brickSpeed;
+            Instantiate(bullet, transform.position, transform.rotation);
+            control = false;
+            Invoke("makeFalse", bulletCreateRate);
+        }
+    }
+
+    void makeFalse()
+    {
+        control = true;
+    }
+}
