@@ -36,11 +36,6 @@ namespace UnityEngine
         {
             Engine.destroyed.Add(obj);
         }
-
-        public override string ToString()
-        {
-            return name;
-        }
     }
 
     public class GameObject : Object
@@ -204,11 +199,6 @@ namespace UnityEngine
                     Engine.roots.Add(gameObject);
                 }
             }
-        }
-
-        public int childCount
-        {
-            get { return children.Count; }
         }
 
         public Transform GetChild(int index)

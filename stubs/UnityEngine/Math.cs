@@ -41,11 +41,6 @@ namespace UnityEngine
         public static Vector2 operator /(Vector2 a, float d) => new Vector2(a.x / d, a.y / d);
         public static implicit operator Vector3(Vector2 v) => new Vector3(v.x, v.y, 0);
         public static implicit operator Vector2(Vector3 v) => new Vector2(v.x, v.y);
-
-        public override string ToString()
-        {
-            return $"({x:F2}, {y:F2})";
-        }
     }
 
     public struct Vector3
@@ -70,11 +65,6 @@ namespace UnityEngine
         public static Vector3 operator -(Vector3 a, Vector3 b) => new Vector3(a.x - b.x, a.y - b.y, a.z - b.z);
         public static Vector3 operator *(Vector3 a, float d) => new Vector3(a.x * d, a.y * d, a.z * d);
         public static Vector3 operator /(Vector3 a, float d) => new Vector3(a.x / d, a.y / d, a.z / d);
-
-        public override string ToString()
-        {
-            return $"({x:F2}, {y:F2}, {z:F2})";
-        }
     }
 
     public struct Quaternion
@@ -110,11 +100,6 @@ namespace UnityEngine
         public static Color blue => new Color(0, 0, 1);
         public static Color yellow => new Color(1, 0.92f, 0.016f);
         public static Color red => new Color(1, 0, 0);
-
-        public override string ToString()
-        {
-            return $"RGBA({r:F3}, {g:F3}, {b:F3}, {a:F3})";
-        }
     }
 
     public struct Bounds
