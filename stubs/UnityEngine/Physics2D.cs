@@ -114,8 +114,9 @@ namespace UnityEngine
             {
                 return;
             }
-            Vector2 overlap = Overlap(mine.bounds, other.bounds);
-            Vector3 d = mine.bounds.center - other.bounds.center;
+            Bounds box = mine.bounds;
+            Vector2 overlap = Overlap(box, other.bounds);
+            Vector3 d = box.center - other.bounds.center;
             Vector2 velocity = body.velocity;
             if (overlap.x < overlap.y)
             {
