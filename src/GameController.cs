@@ -121,6 +121,7 @@ public class GameController : MonoBehaviour
         {
             allBalls[i].GetComponent<BallScript>().velocityLimit = 37f;
         }
+        CancelInvoke("NormalBounce");
         Invoke("NormalBounce", 10f);
     }
     public void NormalBounce()

@@ -235,6 +235,11 @@ namespace UnityEngine
             Engine.timers.Add(new Engine.Timer { owner = this, name = methodName, due = Time.time + time });
         }
 
+        public void CancelInvoke(string methodName)
+        {
+            Engine.timers.RemoveAll(t => t.owner == this && t.routine == null && t.name == methodName);
+        }
+
         /// <summary>
         /// Runs the named IEnumerator method up to its first yield, then on game time.
         /// </summary>
