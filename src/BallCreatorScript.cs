@@ -25,6 +25,10 @@ public class BallCreatorScript : MonoBehaviour
 
     public void CreateBall() // 여기에 있는 부분이 메인 게임 루프에서 생성되는 부분
     {
+        if (ballPool.Count <= 0)
+        {
+            return;
+        }
         for (int i = 0; i < 1; i++)
         {
             // Direction is (x, 1) with x from 0.01 to 0.05, so launches are nearly vertical. For

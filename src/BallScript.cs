@@ -19,7 +19,7 @@ public class BallScript : MonoBehaviour
     {
         // Pooled balls and non-playing states skip both the speed limit and the fall-out check.
         if (GameController.instance.gameState != GameStates.playing || inPool == true) return;
-        if (rigi.velocity.x > velocityLimit || rigi.velocity.y > velocityLimit)
+        if (Mathf.Abs(rigi.velocity.x) > velocityLimit || Mathf.Abs(rigi.velocity.y) > velocityLimit)
         {
             // Speed is cut by 1.3 each physics step until it is under the limit, rather than
             // clamped. For example, 39 drops to 30.
@@ -108,6 +108,7 @@ public class BallScript : MonoBehaviour
         if (BallCreatorScript.instance.ballPool.Count <= 0)
         {
             Debug.Log("0000000");
+            return;
         }
         Vector2 velo = rigi.velocity;
 

@@ -64,10 +64,10 @@ public class BrickCreatorScript : MonoBehaviour
     void FixedUpdate()
     {
         UiManager.instance.speedtxt.text = brickSpeed.ToString();
-        if (go && GameController.instance.gameState == GameStates.playing)
+        if (go && GameController.instance.gameState == GameStates.playing && brickPool.Count >= 25)
         {
             // Only one pattern is spawned per go flag; the last brick of that pattern sets go
-            // again once it falls below y 16.
+            // again once it falls below y 16. It waits until the pool holds a full 5x5 pattern.
             CreatePattern(UnityEngine.Random.Range(0, 6), patterns);
             go = false;
         }

@@ -182,6 +182,7 @@ public class BrickScript : MonoBehaviour
         }
         BrickCreatorScript.instance.AddBrickPool(this.gameObject, "powerup");
         this.transform.position = new Vector2(22, 0);
+        powerUp = 0;
         ColorSetup();
     }
 }

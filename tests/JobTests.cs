@@ -61,6 +61,14 @@ public class JobTests
         Assert.True(last.inPool);
         Assert.Equal(22, last.transform.position.x);
         Assert.Equal(100, creator.brickPool.Count + creator.activeBrickList.Count);
+
+        while (creator.brickPool.Count > 8)
+        {
+            Game.Brick(22, 10);
+        }
+        creator.go = true;
+        Engine.Step();
+        Assert.Equal(8, creator.brickPool.Count);
     }
 
     [Fact]
@@ -113,6 +121,7 @@ public class JobTests
         Game.Ball(0, -2, 0, 20);
         Engine.Run(0.2f);
         Assert.True(brick.inPool);
+        Assert.Equal(0, brick.powerUp);
         PowerUpScript pickup = Assert.Single(Engine.Active<PowerUpScript>());
         Assert.Equal(PowerUpTypes.growPlayer, pickup.type);
         Assert.True(pickup.GetComponent<Rigidbody2D>().velocity.y > 0);
@@ -132,7 +141,9 @@ public class JobTests
         PlayerController.instance.activateGuns();
         BrickCreatorScript.instance.brickSpeed = -5;
         Game.paddle.position = new Vector3(-8, -5.5f);
-        Engine.Run(3.5f);
+        Game.game.ballsOnScreen[0].transform.position = new Vector3(0, -25);
+        Game.game.ballsOnScreen[0].GetComponent<Rigidbody2D>().velocity = new Vector2(0, -20);
+        Engine.Run(0.5f);
         Assert.Equal(GameStates.gameOver, Game.game.gameState);
         Assert.False(Game.paddle.GetChild(1).gameObject.activeSelf);
         Assert.Equal(-3, BrickCreatorScript.instance.brickSpeed);

@@ -76,6 +76,10 @@ public class RuleTests
         ball.rigi.velocity = new Vector2(0, 39);
         Engine.Step();
         Assert.Equal(30, ball.rigi.velocity.y, 3);
+        ball.rigi.velocity = new Vector2(-39, -39);
+        Engine.Step();
+        Assert.Equal(-30, ball.rigi.velocity.x, 3);
+        Assert.Equal(-30, ball.rigi.velocity.y, 3);
     }
 
     [Fact]
@@ -145,6 +149,15 @@ public class RuleTests
         PowerUpScript missed = Object.Instantiate(Pickup(PowerUpTypes.newBall), new Vector3(8, -18), Quaternion.identity).GetComponent<PowerUpScript>();
         Engine.Run(0.6f);
         Assert.DoesNotContain(missed, Engine.Active<PowerUpScript>());
+
+        while (BallCreatorScript.instance.ballPool.Count > 0)
+        {
+            Game.Ball(-5, 0, 0, 0);
+        }
+        Catch(PowerUpTypes.splitBall);
+        Catch(PowerUpTypes.newBall);
+        Assert.Empty(Engine.Active<PowerUpScript>());
+        Assert.Equal(50, Game.game.ballsOnScreen.Count);
     }
 
     static GameObject Pickup(PowerUpTypes type)
