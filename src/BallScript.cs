@@ -44,18 +44,18 @@ public class BallScript : MonoBehaviour
             return;
         if (collision.gameObject.tag == "Brick")
         {
-            var helth = collision.gameObject.GetComponent<BrickScript>();
-            helth.hp -= 1;
+            var brickScript = collision.gameObject.GetComponent<BrickScript>();
+            brickScript.hp -= 1;
             GameController.instance.scoreUp();
             GameController.instance.ScoreTextUp();
 
             // Below 2 hp the brick becomes a trigger with no physics material, so the next contact
             // passes through and OnTriggerEnter2D destroys it.
-            if (helth.hp < 2)
+            if (brickScript.hp < 2)
             {
                 collision.gameObject.GetComponent<BoxCollider2D>().isTrigger = true;
                 collision.gameObject.GetComponent<BoxCollider2D>().sharedMaterial = null;
-                helth.doubleSprite.SetActive(false);
+                brickScript.doubleSprite.SetActive(false);
             }
         }
 
@@ -86,8 +86,8 @@ public class BallScript : MonoBehaviour
             // hit the paddle.
             rigi.velocity = Vector2.zero;
             bounds = collision.bounds;
-            Vector2 bottomRightPos = bounds.ClosestPoint(transform.position);
-            float playerPosX = bottomRightPos.x - collision.gameObject.transform.position.x;
+            Vector2 closestPoint = bounds.ClosestPoint(transform.position);
+            float playerPosX = closestPoint.x - collision.gameObject.transform.position.x;
             // A zero offset is nudged to 0.01 so the ball never goes straight up. Offsets within
             // ±0.1 are tripled, so 0.05 becomes 0.15 and then x = 0.12.
             if (playerPosX == 0)

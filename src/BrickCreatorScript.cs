@@ -44,7 +44,7 @@ public class BrickCreatorScript : MonoBehaviour
     /// Raised by 10000 each time distance passes it; nothing else reads it here.
     /// </summary>
     private double limitForSpeedUp = 10000;
-    int asd = 100;
+    int highestBrickTotal = 100;
 
     void Awake()
     {
@@ -133,11 +133,11 @@ public class BrickCreatorScript : MonoBehaviour
         {
             // At most one brick per pattern becomes a two-hit brick; it turns solid with the
             // bounce material so balls rebound off it.
-            int rbs = UnityEngine.Random.Range(0, brickList.Count);
-            brickList[rbs].GetComponent<BrickScript>().doubleSprite.SetActive(true);
-            brickList[rbs].GetComponent<BrickScript>().hp = 2;
-            brickList[rbs].GetComponent<BoxCollider2D>().isTrigger = false;
-            brickList[rbs].GetComponent<BoxCollider2D>().sharedMaterial = bounce;
+            int doubleBrickIndex = UnityEngine.Random.Range(0, brickList.Count);
+            brickList[doubleBrickIndex].GetComponent<BrickScript>().doubleSprite.SetActive(true);
+            brickList[doubleBrickIndex].GetComponent<BrickScript>().hp = 2;
+            brickList[doubleBrickIndex].GetComponent<BoxCollider2D>().isTrigger = false;
+            brickList[doubleBrickIndex].GetComponent<BoxCollider2D>().sharedMaterial = bounce;
         }
 
         // Rolls 86 to 100 out of 0 to 100 pass, so about 15% of patterns carry one power-up brick.
@@ -362,11 +362,11 @@ public class BrickCreatorScript : MonoBehaviour
         }
 
         // The count of pool plus active bricks should stay at 100. A higher total is logged, and
-        // asd is raised so each new high is logged once.
-        if (brickPool.Count + activeBrickList.Count > asd)
+        // highestBrickTotal is raised so each new high is logged once.
+        if (brickPool.Count + activeBrickList.Count > highestBrickTotal)
         {
             Debug.LogWarning(((brickPool.Count + activeBrickList.Count)).ToString() + " <<<< " + nerden);
-            asd = (brickPool.Count + activeBrickList.Count);
+            highestBrickTotal = (brickPool.Count + activeBrickList.Count);
         }
     }
 

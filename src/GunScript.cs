@@ -8,20 +8,20 @@ public class GunScript : MonoBehaviour
 {
     public GameObject bullet;
     private float bulletCreateRate = 0.35f;
-    bool control = true;
+    bool readyToFire = true;
     void FixedUpdate()
     {
-        if (control)
+        if (readyToFire)
         {
             bulletCreateRate = -1 / BrickCreatorScript.instance.brickSpeed;
             Instantiate(bullet, transform.position, transform.rotation);
-            control = false;
-            Invoke("makeFalse", bulletCreateRate);
+            readyToFire = false;
+            Invoke("makeReady", bulletCreateRate);
         }
     }
 
-    void makeFalse()
+    void makeReady()
     {
-        control = true;
+        readyToFire = true;
     }
 }

@@ -19,9 +19,9 @@ public class PowerUpScript : MonoBehaviour
             {
                 // The count is read before the loop, so balls added by split() in this loop are
                 // not split again.
-                for (int i = GameController.instance.ballsOnScreen.Count, j = 0; j < i; j++)
+                for (int count = GameController.instance.ballsOnScreen.Count, i = 0; i < count; i++)
                 {
-                    GameController.instance.ballsOnScreen[j].GetComponent<BallScript>().split();
+                    GameController.instance.ballsOnScreen[i].GetComponent<BallScript>().split();
                 }
             }
             else if (type == PowerUpTypes.growPlayer)

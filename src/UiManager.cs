@@ -70,15 +70,15 @@ public class UiManager : MonoBehaviour
         Invoke("StartGame", 2);
     }
     int destroyParticleIndex = 0;
-    ParticleSystem temp;
+    ParticleSystem destroyParticle;
     public void PlayDestroyParticle(Vector2 pos, Color _color)
     {
         // The particle systems are reused in turn, so at most Count bursts show at a time.
-        temp = destroyParticles[destroyParticleIndex % destroyParticles.Count];
-        var main = temp.main;
+        destroyParticle = destroyParticles[destroyParticleIndex % destroyParticles.Count];
+        var main = destroyParticle.main;
         main.startColor = _color;
-        temp.transform.position = pos;
-        temp.Play();
+        destroyParticle.transform.position = pos;
+        destroyParticle.Play();
         if (isSoundOn)
         {
             _audioSource.PlayOneShot(popSound);
