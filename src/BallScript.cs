@@ -18,7 +18,7 @@ public class BallScript : MonoBehaviour
     private void FixedUpdate()
     {
         // Pooled balls and non-playing states skip both the speed limit and the fall-out check.
-        if (GameController.instance.gameState != GameStates.playing || inPool == true) return;
+        if (GameController.instance.gameState != GameStates.playing || inPool) return;
         if (Mathf.Abs(rigi.velocity.x) > velocityLimit || Mathf.Abs(rigi.velocity.y) > velocityLimit)
         {
             // Speed is cut by 1.3 each physics step until it is under the limit, rather than

@@ -282,7 +282,7 @@ public class BrickCreatorScript : MonoBehaviour
     /// </summary>
     void CreateAllBricks()
     {
-        for (int i = 0; i < 100; i++)
+        for (int i = 0; i < allBricks.Length; i++)
         {
             GameObject obj = Instantiate(brickForCreate, transform.position, transform.rotation);
             obj.GetComponent<BrickScript>().inPool = true;
@@ -305,7 +305,7 @@ public class BrickCreatorScript : MonoBehaviour
         if (brickSpeed > -6.5f)
         {
             // pushPowerDefault/80 per step, like the gravity step below.
-            BallCreatorScript.instance.pushPower += (BallCreatorScript.instance.pushPowerDefault / 80);
+            BallCreatorScript.instance.pushPower += BallCreatorScript.instance.pushPowerDefault / 80;
             brickSpeed -= 0.2f;
 
             for (int i = 0; i < allBricks.Length; i++)
@@ -314,7 +314,7 @@ public class BrickCreatorScript : MonoBehaviour
             }
             speedText.text = brickSpeed.ToString();
 
-            ballGravityScale += (ballGravityScaleDefault / 80);
+            ballGravityScale += ballGravityScaleDefault / 80;
             velocityLimit += 0.315f;
             // Pooled balls get the new limit too, so balls released later match the current speed.
             for (int x = 0; x < GameController.instance.allBalls.Length; x++)
@@ -365,8 +365,8 @@ public class BrickCreatorScript : MonoBehaviour
         // highestBrickTotal is raised so each new high is logged once.
         if (brickPool.Count + activeBrickList.Count > highestBrickTotal)
         {
-            Debug.LogWarning(((brickPool.Count + activeBrickList.Count)).ToString() + " <<<< " + nerden);
-            highestBrickTotal = (brickPool.Count + activeBrickList.Count);
+            Debug.LogWarning((brickPool.Count + activeBrickList.Count).ToString() + " <<<< " + nerden);
+            highestBrickTotal = brickPool.Count + activeBrickList.Count;
         }
     }
 
@@ -376,7 +376,7 @@ public class BrickCreatorScript : MonoBehaviour
     /// </summary>
     public List<Transform> GetClosestBlockLineToPlayer()
     {
-        List<Transform> closestLine = new List<Transform>(); ;
+        List<Transform> closestLine = new List<Transform>();
         for (int i = 0; i < activeBrickList.Count; i++)
         {
             if (Mathf.Abs(activeBrickList[i].transform.position.y - PlayerController.instance.transform.position.y) <= 1)

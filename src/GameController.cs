@@ -47,7 +47,7 @@ public class GameController : MonoBehaviour
     public void scoreUp()
     {
         score++;
-        UiManager.instance.progressTop.fillAmount = Mathf.Clamp((float)score / (float)brickCountForBall, 0.0f, 1.0f);
+        UiManager.instance.progressTop.fillAmount = Mathf.Clamp((float)score / brickCountForBall, 0.0f, 1.0f);
         if (score == brickCountForBall)
         {
             facebookManager.LogBallChargeEvent();

@@ -74,7 +74,7 @@ public class PlayerController : MonoBehaviour
     {
         if (collision.gameObject.tag == "Brick" && GameController.instance.gameState == GameStates.playing)
         {
-            if (this.transform.position.y < (collision.transform.position.y))
+            if (this.transform.position.y < collision.transform.position.y)
             {
                 if ((collision.transform.position.y - this.transform.position.y) < 1)
                 {

@@ -56,10 +56,9 @@ public class UiManager : MonoBehaviour
         }
         // Depends on PlayerMovement.Awake having already set its instance. Sensitivity defaults to
         // 1.5 when nothing is saved.
-        PlayerMovement playerMovement = PlayerMovement.instance;
         float value = PlayerPrefs.GetFloat("sensibility", 1.5f);
         controlSlider.value = value;
-        playerMovement.dirXSpeed = value;
+        PlayerMovement.instance.dirXSpeed = value;
         walls.SetActive(false);
         // Assigning the stored value to itself fills the labels.
         bestScore = bestScore;
@@ -123,7 +122,7 @@ public class UiManager : MonoBehaviour
         get
         {
             // Sound is on unless it has been saved as off; any value other than 1 counts as off.
-            return PlayerPrefs.GetInt("sound", 1) == 1 ? true : false;
+            return PlayerPrefs.GetInt("sound", 1) == 1;
         }
         set
         {
