@@ -115,8 +115,9 @@ namespace UnityEngine
                 return;
             }
             Bounds box = mine.bounds;
-            Vector2 overlap = Overlap(box, other.bounds);
-            Vector3 d = box.center - other.bounds.center;
+            Bounds otherBox = other.bounds;
+            Vector2 overlap = Overlap(box, otherBox);
+            Vector3 d = box.center - otherBox.center;
             Vector2 velocity = body.velocity;
             if (overlap.x < overlap.y)
             {
